@@ -93,6 +93,10 @@ namespace Taskbar_Opacity
             {
                 if (disposing && components != null)
                     components.Dispose();
+                // Mono's NotifyIcon(IContainer) does not join the container, so the tray icon is
+                // disposed here too; a second Dispose does nothing.
+                if (disposing)
+                    NotifyIcon1?.Dispose();
             }
             finally
             {
