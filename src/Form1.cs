@@ -558,7 +558,17 @@ namespace Taskbar_Opacity
             [MethodImpl(MethodImplOptions.Synchronized)]
             set
             {
+                EventHandler obj = MostraNascondiToolStripMenuItem_Click;
+                if (_MostraNascondiToolStripMenuItem != null)
+                {
+                    _MostraNascondiToolStripMenuItem.Click -= obj;
+                }
+
                 _MostraNascondiToolStripMenuItem = value;
+                if (_MostraNascondiToolStripMenuItem != null)
+                {
+                    _MostraNascondiToolStripMenuItem.Click += obj;
+                }
             }
         }
 
@@ -782,6 +792,11 @@ namespace Taskbar_Opacity
             // fade timers share one speed, so the in and out halves last equally long.
             tmrTaskbar1.Interval = Convert.ToInt32(NumericUpDown1.Value);
             tmrTaskbar2.Interval = Convert.ToInt32(NumericUpDown1.Value);
+        }
+
+        private void MostraNascondiToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            Visible = !Visible;
         }
 
         private void InfoSuToolStripMenuItem_Click(object sender, EventArgs e)
