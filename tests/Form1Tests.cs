@@ -90,6 +90,7 @@ namespace Taskbar_Opacity.Tests
             Assert.NotEqual(0, Taskbar());
             Assert.Equal(Taskbar(), typeof(Form1).GetField("ptr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form));
         }
+
         [Fact]
         public void SliderAddsTheLayeredBitToTheTaskbarStyleAndSetsItsAlpha()
         {
