@@ -739,6 +739,9 @@ namespace Taskbar_Opacity
             if (CheckBox1.CheckState == CheckState.Checked)
             {
                 CheckBox1.Text = "Attivata";
+                // The fade's alpha takes effect only once the taskbar is layered, which the slider
+                // may not have done yet.
+                _ = SetWindowLong((IntPtr)ptr, GWL.ExStyle, (WS_EX)GetWindowlong(ptr, GWL.ExStyle) | WS_EX.Layered);
                 tmrTaskbar1.Start();
                 // The slider is disabled while an animation drives the alpha, since both would
                 // write the same attribute.
@@ -773,6 +776,7 @@ namespace Taskbar_Opacity
             if (CheckBox1.CheckState == CheckState.Unchecked & CheckBox2.CheckState == CheckState.Checked)
             {
                 CheckBox2.Text = "Attivata";
+                _ = SetWindowLong((IntPtr)ptr, GWL.ExStyle, (WS_EX)GetWindowlong(ptr, GWL.ExStyle) | WS_EX.Layered);
                 Timer1.Start();
                 TrackBar1.Enabled = false;
             }

@@ -8,6 +8,7 @@
 #define TASKBAR 0x10010
 #define GWL_EXSTYLE (-20)
 #define LWA_ALPHA 2
+#define WS_EX_LAYERED 0x80000
 
 static int exstyle = 0x88; /* WS_EX_TOOLWINDOW | WS_EX_TOPMOST, as the taskbar has */
 static unsigned char alpha = 255;
@@ -38,7 +39,8 @@ int SetWindowLongA(int hwnd, int index, int value)
 
 int SetLayeredWindowAttributes(int hwnd, unsigned key, unsigned char a, unsigned flags)
 {
-    if (hwnd != TASKBAR)
+    /* As on Windows, a window without the layered style takes no alpha. */
+    if (hwnd != TASKBAR || !(exstyle & WS_EX_LAYERED))
         return 0;
     if ((flags & LWA_ALPHA) && a != alpha) {
         alpha = a;
@@ -49,7 +51,7 @@ int SetLayeredWindowAttributes(int hwnd, unsigned key, unsigned char a, unsigned
 
 int GetLayeredWindowAttributes(int hwnd, unsigned *key, unsigned char *a, unsigned *flags)
 {
-    if (hwnd != TASKBAR)
+    if (hwnd != TASKBAR || !(exstyle & WS_EX_LAYERED))
         return 0;
     if (key) *key = 0;
     if (a) *a = alpha;

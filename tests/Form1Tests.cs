@@ -106,6 +106,9 @@ namespace Taskbar_Opacity.Tests
         [Fact]
         public void FadeTurnsAroundAtFullOpacityAndAtZeroAndStopsAtFullOpacity()
         {
+            // The slider has not made the taskbar layered yet.
+            Form1.SetWindowLong((IntPtr)Taskbar(), Form1.GWL.ExStyle, (Form1.WS_EX)0x88);
+
             form.CheckBox1.Checked = true;
 
             Assert.Equal("Attivata", form.CheckBox1.Text);
@@ -139,6 +142,8 @@ namespace Taskbar_Opacity.Tests
         [Fact]
         public void AutoHideShowsTheTaskbarOnlyWhileThePointerIsInTheBottomBand()
         {
+            // The slider has not made the taskbar layered yet.
+            Form1.SetWindowLong((IntPtr)Taskbar(), Form1.GWL.ExStyle, (Form1.WS_EX)0x88);
             int bottom = Screen.PrimaryScreen.WorkingArea.Height;
             form.CheckBox2.Checked = true;
 
