@@ -728,8 +728,8 @@ namespace Taskbar_Opacity
         private void CheckBox1_CheckedChanged(object sender, EventArgs e)
         {
             // The two modes exclude each other. Resetting CheckState here raises CheckedChanged
-            // again, so this handler re-enters and runs its unchecked branch before the code below
-            // continues.
+            // again, so this handler re-enters before the code below continues; its unchecked
+            // branch is skipped while auto-hide runs, so auto-hide keeps the taskbar and slider.
             if (CheckBox2.CheckState == CheckState.Checked & CheckBox1.CheckState == CheckState.Checked)
             {
                 CheckBox1.CheckState = CheckState.Unchecked;
@@ -748,7 +748,7 @@ namespace Taskbar_Opacity
                 TrackBar1.Enabled = false;
             }
 
-            else
+            else if (CheckBox2.CheckState == CheckState.Unchecked)
             {
                 CheckBox1.Text = "Disattivata";
                 tmrTaskbar1.Stop();
@@ -771,8 +771,8 @@ namespace Taskbar_Opacity
                 _ = MessageBox.Show("Selezionare un' animazione alla volta!!!", "Errore", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            // Auto-hide starts only when the fade is off. Every other combination lands in the
-            // branch below, which stops Timer1 and restores full opacity.
+            // Auto-hide starts only when the fade is off. Turned off while the fade is off, it
+            // stops Timer1 and restores full opacity; a refused box leaves the fade alone.
             if (CheckBox1.CheckState == CheckState.Unchecked & CheckBox2.CheckState == CheckState.Checked)
             {
                 CheckBox2.Text = "Attivata";
@@ -781,7 +781,7 @@ namespace Taskbar_Opacity
                 TrackBar1.Enabled = false;
             }
 
-            else
+            else if (CheckBox1.CheckState == CheckState.Unchecked)
             {
                 CheckBox2.Text = "Disattivata";
                 Timer1.Stop();
