@@ -635,7 +635,6 @@ namespace Taskbar_Opacity
 
         private void TrackBar1_Scroll(object sender, EventArgs e)
         {
-            int WSEX_LAYERED = 524288;
             byte a = 255;
             // The current extended style of the taskbar is read first so the SetWindowLong below
             // adds to it rather than replacing it.
@@ -643,7 +642,7 @@ namespace Taskbar_Opacity
 
             // The layered flag is OR-ed into the existing extended style so the other bits are
             // kept. SetLayeredWindowAttributes has no effect on a window that lacks this style.
-            _ = SetWindowLong((IntPtr)ptr, GWL.ExStyle, (WS_EX)(valore | WSEX_LAYERED));
+            _ = SetWindowLong((IntPtr)ptr, GWL.ExStyle, (WS_EX)valore | WS_EX.Layered);
 
 
             // The slider's 0–100 is scaled to a 0–255 alpha. For example, 50 gives 127.5, which
