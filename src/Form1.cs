@@ -718,7 +718,7 @@ namespace Taskbar_Opacity
             // The taskbar is shown only while the pointer is more than 12 pixels below the top of
             // the bottom band of the primary working area. For example, with a working-area height
             // of 1040 this means a Y greater than 1028. Elsewhere the alpha is 0.
-            if (Cursor.Position.Y > checked(screenHeight - 12))
+            if (Cursor.Position.Y > screenHeight - 12)
                 _ = SetLayeredWindowAttributes((IntPtr)ptr, 0, 255, LWA.Alpha);
             else
                 _ = SetLayeredWindowAttributes((IntPtr)ptr, 0, 0, LWA.Alpha);
