@@ -715,9 +715,9 @@ namespace Taskbar_Opacity
         private void Timer1_Tick(object sender, EventArgs e)
         {
             int screenHeight = Screen.PrimaryScreen.WorkingArea.Height;
-            // The taskbar is shown only while the pointer is more than 12 pixels below the top of
-            // the bottom band of the primary working area. For example, with a working-area height
-            // of 1040 this means a Y greater than 1028. Elsewhere the alpha is 0.
+            // The taskbar is shown only while the pointer is lower than 12 pixels above the bottom
+            // of the primary working area. For example, with a working-area height of 1040 this
+            // means a Y greater than 1028. Elsewhere the alpha is 0.
             if (Cursor.Position.Y > screenHeight - 12)
                 _ = SetLayeredWindowAttributes((IntPtr)ptr, 0, 255, LWA.Alpha);
             else
