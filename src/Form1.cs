@@ -54,7 +54,7 @@ namespace Taskbar_Opacity
         public static extern int GetWindowlong(int hWnd, GWL nindex);
 
         [DllImport("user32", EntryPoint = "SetWindowLongA", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
-        public static extern int SetWindowLong(IntPtr hWnd, GWL nIndex, WS_EX dsNewLong);
+        public static extern int SetWindowLong(IntPtr hWnd, GWL nIndex, WS_EX dwNewLong);
 
         [DllImport("user32", EntryPoint = "SetLayeredWindowAttributes", ExactSpelling = true, CharSet = CharSet.Ansi, SetLastError = true)]
         public static extern bool SetLayeredWindowAttributes(IntPtr hWnd, int crKey, byte alpha, LWA dwFlags);
